@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Values are positional; inserting or reordering members changes serialized data.
+/// </summary>
+[Serializable]
+public enum AccessoryType
+{
+    eExhaust,
+    eBullbar,
+    eLowbar,
+    eRoofbar,
+    eSunshade,
+}

@@ -1,0 +1,114 @@
+using UnityEngine;
+
+public class LevelControl : MonoBehaviour 
+{
+	const string TAG_SELECT_LV="cur_sel_lv";
+	const string TAG_COMPLETE_LV="cur_complete_lv";
+	
+	public GameObject levelMenu;
+	public GameObject[] Level;
+	public Transform parent;
+	public WelcomeSheet welcomesheet_;
+	
+	int level;
+	static LevelControl _instance;
+	public static LevelControl Instance{
+		get{
+			return _instance;
+		}
+	}
+	
+	// Use this for initialization
+	void Awake () 
+	{
+		_instance=this;
+	}
+	void Start () 
+	{
+		// Always walks 30 entries, so Level must hold at least 30 items.
+		for(int i=0; i<30; i++)
+		{
+			level = i + 1;
+			GameObject gameObject = Level[i];
+			// Renames the item "Item" plus its label text; OnButtonClick strips those four
+			// characters to get the number back.
+			gameObject.name = "Item" + gameObject.transform.Find("LevelNum").GetComponent<UILabel>().text;
+			bool isLock=false;
+			int completeLvNum = GetCompleteLv();
+			// Level n unlocks once n-1 levels are complete, e.g. 2 complete unlocks levels 1 to 3.
+			if(level-1 <= completeLvNum)
+			{
+				isLock = false;
+			}
+			else
+			{
+				isLock = true;
+			}
+			
+			gameObject.GetComponent<LockItem>().SetLockItemInfo(isLock);
+			UIEventListener.Get(gameObject).onClick = OnButtonClick;
+		}
+		
+		levelMenu.SetActive(false);
+	}
+	public void OpenLevelMenu()
+	{
+		levelMenu.SetActive(true);
+	}
+	public void CloseLevelMenu()
+	{
+		levelMenu.SetActive(false);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	
+	}
+	
+	public void OnButtonClick(GameObject _obj)
+	{
+		// Skips the "Item" prefix; int.Parse throws if the label was not a plain number.
+		string selStr = _obj.name.Substring(4);
+		
+		int selLv = int.Parse(selStr);
+		// Stored zero-based, so the "Item5" button saves 4.
+		SetSelectedLv(selLv-1);	//  here store the real int not the string.
+		
+		CloseLevelMenu();
+		welcomesheet_.StartPlayGame2();
+	}
+	
+	void SetSelectedLv(int _lv)
+	{
+		PlayerPrefs.SetInt(TAG_SELECT_LV,_lv);
+	}
+	public static int GetSelectedLv()
+	{
+		int selLv = PlayerPrefs.GetInt(TAG_SELECT_LV,0);
+		return selLv;
+	}
+	/// <summary>
+	/// Completion only ever rises: "Old_COMPLETE_LV" keeps the best so far, so replaying an earlier
+	/// level cannot relock later ones.
+	/// </summary>
+	public static void SetCompleteLv()
+	{
+		int selLv = GetSelectedLv();
+		selLv++;
+		if(PlayerPrefs.GetInt("Old_COMPLETE_LV",0)>selLv)
+		{
+			PlayerPrefs.SetInt(TAG_COMPLETE_LV,PlayerPrefs.GetInt("Old_COMPLETE_LV"));
+		}
+		else
+		{
+			PlayerPrefs.SetInt("Old_COMPLETE_LV",selLv);
+			PlayerPrefs.SetInt(TAG_COMPLETE_LV,selLv);
+		}
+	}
+	int GetCompleteLv()
+	{
+		int completeLv = PlayerPrefs.GetInt(TAG_COMPLETE_LV,0);
+		return completeLv;
+	}
+}
