@@ -32,6 +32,7 @@ public class CTSGameManager : CarGameManager
 	protected IWDirection		_activeCellEntry;
 	protected Stats				_stats;
 	protected bool				_checkFuel = true;
+	protected PlayerInput		_gamepadInput;
 
 	protected override void Awake()
 	{
@@ -514,6 +515,7 @@ public class CTSGameManager : CarGameManager
 			{
 			// stop player from controling our car.
 			VehicleProperties vp = GameData.GetVehicle(_local.VehicleID);
+			vp.Jobs++;
 			// The distance must be read before TravelDistance is zeroed, because it feeds both
 			// Stats and the reward dialog.
 			int distance = _vim.TravelDistance;
@@ -1273,6 +1275,7 @@ public class CTSGameManager : CarGameManager
 				}
 				} else {
 					PlayerPrefs.SetInt ("Count", 0);
+					LevelControl.SetCompleteLv ();
 					DetachCargoLogic (true);
 				}
 				
@@ -1475,7 +1478,7 @@ public class CTSGameManager : CarGameManager
 			_vim = _localVehicle.GetComponent<VehicleInputManager>();
 			GameMenuHelper.Instance.CameraName.text = String.Format("{0}", _local.DriveCam + 1);
 
-			PlayerInput playerInput = PlayerInput[(int)_local.InputMode];
+			PlayerInput playerInput = _gamepadInput != null ? _gamepadInput : PlayerInput[(int)_local.InputMode];
 
 			_vim.ShowHeadlamps(Night);
 			

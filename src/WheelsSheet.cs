@@ -214,6 +214,7 @@ public class WheelsSheet : CTSMenuSheet
 			// Need to do an update next frame so UITable can fetch the widths we added properly
 			NGUITools.FindInParents<UIPanel>(Grid.gameObject).UpdateAnchors();
 			Grid.Reposition();
+			CoC.CenterOn(_initialCenterOn);
 		}
 		
 		if (Input.GetMouseButtonDown(0))

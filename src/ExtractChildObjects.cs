@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ExtractChildObjects : MonoBehaviour
+{
+	public GameObject MainObject;
+	public GameObject[] Objects;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IWAsset : MonoBehaviour
+{
+	public IWAssetData Data;
+}

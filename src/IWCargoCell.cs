@@ -1,0 +1,12 @@
+public class IWCargoCell : IWTurnCell
+{
+	public void ShowCargoEntryDirection(IWDirection dir)
+	{
+		ShowEntry(dir);
+	}
+
+	public void ShowCargoExitDirection(IWDirection dir)
+	{
+		ShowExit(dir);
+	}
+}

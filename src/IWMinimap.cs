@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class IWMinimap : MonoBehaviour
+{
+	public static IWMinimap Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+}

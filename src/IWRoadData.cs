@@ -1,0 +1,5 @@
+public class IWRoadData
+{
+	public IWDirection direction;
+	public TrafficWaypoint waypoint;
+}

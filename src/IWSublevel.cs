@@ -1,0 +1,4 @@
+public class IWSublevel
+{
+	public string Name;
+}

@@ -1,0 +1,4 @@
+// A truck that carries light cargo on its bed and takes no trailer.
+public class LightTruck : VehicleInputManager
+{
+}

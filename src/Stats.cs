@@ -1,0 +1,7 @@
+public class Stats
+{
+	public int VehicleId;
+	public int Distance;
+	public float Fuel;
+	public int PlayTime;
+}

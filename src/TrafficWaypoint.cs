@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrafficWaypoint : MonoBehaviour
+{
+	public Transform Transf { get { return transform; } }
+}

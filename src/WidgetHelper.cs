@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WidgetHelper : MonoBehaviour
+{
+	public UIWidget[] Widgets;
+	public GameObject[] Objects;
+}
