@@ -8,6 +8,8 @@ public class IWPlayer : MonoBehaviour
 	public IWCell Cell;
 	public TrafficWaypoint Waypoint;
 
+	Vector3 _last;
+
 	void Awake()
 	{
 		Instance = this;
@@ -19,9 +21,11 @@ public class IWPlayer : MonoBehaviour
 		IWCell cell = iw != null ? iw.FindCell(transform.position) : null;
 		if (cell != null && cell != Cell)
 		{
+			// The road it came in by is the entry nearest to where it was in the cell before.
+			Waypoint = cell.NearestEntry(Cell != null ? _last : transform.position);
 			Cell = cell;
-			Waypoint = cell.NearestEntry(transform.position);
 			iw.PlayerCellChanged(cell, Waypoint);
 		}
+		_last = transform.position;
 	}
 }

@@ -7,6 +7,7 @@ public class JobDest : GameDialog
 
 	public void Initialize(Job job, IWCargoCenter cargoCenter, CargoBase cargo)
 	{
+		gameObject.SetActive(true);
 		foreach (Transform child in Grid.GetChildList())
 		{
 			DestroyImmediate(child.gameObject);
@@ -29,7 +30,6 @@ public class JobDest : GameDialog
 			};
 		}
 		Grid.Reposition();
-		gameObject.SetActive(true);
 	}
 
 	// "Linz: Danube Freight" has the logo "logo_danube_freight".

@@ -24,11 +24,11 @@ public class MessageManager : MonoBehaviour
 
 	public void AddMessage(string text, string title, SSTools.Callback callback, string button)
 	{
+		Box.SetActive(true);
 		Text.text = text;
 		Title.text = title;
 		Button.GetComponentInChildren<UILabel>().text = button;
 		_callback = callback;
-		Box.SetActive(true);
 	}
 
 	void OnButton()

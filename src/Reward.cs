@@ -25,6 +25,7 @@ public class Reward : GameDialog
 	// The delivery earns PerCargo for each unit of the reward id and PerKm for each km driven.
 	public void Show(int adValue, bool showAd, int rewardId, int km, int fuel, SSTools.CallbackArg ok, SSTools.Callback bonus)
 	{
+		gameObject.SetActive(true);
 		_money = rewardId * PerCargo + km * PerKm;
 		_ok = ok;
 		_bonus = bonus;
@@ -33,6 +34,5 @@ public class Reward : GameDialog
 		Fuel.text = fuel + " l";
 		Bonus.gameObject.SetActive(showAd);
 		Bonus.GetComponentInChildren<UILabel>().text = "+$" + adValue;
-		gameObject.SetActive(true);
 	}
 }

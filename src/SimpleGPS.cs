@@ -16,6 +16,7 @@ public class SimpleGPS : GameDialog
 
 	public void Show(Job job, IWManager.IWRouteData[] routes, string[] addresses, string[] logos)
 	{
+		gameObject.SetActive(true);
 		for (int i = 0; i < Routes.Length; i++)
 		{
 			bool shown = routes != null && i < routes.Length;
@@ -30,6 +31,5 @@ public class SimpleGPS : GameDialog
 			}
 		}
 		JobButton.gameObject.SetActive(job != null);
-		gameObject.SetActive(true);
 	}
 }
