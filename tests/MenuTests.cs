@@ -134,4 +134,37 @@ public class MenuTests
 		other.Owned = false;
 		Assert.False(other.Owned);
 	}
+
+	[Fact]
+	public void WhatOneSceneSavesAFreshPlayerReadsBack()
+	{
+		Load("menu", 0, 1);
+		LocalPlayer p = LocalPlayer.Instance();
+		p.Funds = 77;
+		p.Gearbox = GearboxType.eSemiAuto;
+		p.Spawn = "1_2 IWWest";
+		p.Fuel_Use = 2.5f;
+		p.AddItem(9);
+		p.Used_destion_i.Add(2);
+		p.ActiveProfile.AddStats().Distance = 1234;
+		VehicleProperties v = Object.FindObjectOfType<GameData>().GetVehicle(1);
+		v.ActiveWheel = 2;
+		v.Jobs = 3;
+		v.Fuel = 42f;
+		p.Save(Object.FindObjectOfType<GameData>());
+		Run("load menu");
+
+		LocalPlayer q = new LocalPlayer();
+		Assert.Equal(77, q.Funds);
+		Assert.Equal(GearboxType.eSemiAuto, q.Gearbox);
+		Assert.Equal("1_2 IWWest", q.Spawn);
+		Assert.Equal(2.5f, q.Fuel_Use);
+		Assert.True(q.IsItem(9));
+		Assert.Equal(new[] { 2 }, q.Used_destion_i);
+		Assert.Equal(1234, q.ActiveProfile.Stats[0].Distance);
+		Assert.False(q.RealGameplay);
+		v = Object.FindObjectOfType<GameData>().GetVehicle(1);
+		Assert.Equal(new[] { 2, 3 }, new[] { v.ActiveWheel, v.Jobs });
+		Assert.Equal(42f, v.Fuel);
+	}
 }
