@@ -12,7 +12,7 @@ public class IWCargoCenter : IWAsset
 
 	void Start()
 	{
-		CTSGameManager.instance.OnCargoCenterLoaded(this, _cargo);
+		CTSGameManager.instance.OnCargoCenterLoaded(this, null);
 	}
 
 	public void InitJobs(List<Job> jobs, bool jobActive, bool isDestination)
