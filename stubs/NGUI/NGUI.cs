@@ -104,7 +104,11 @@ public class UIToggle : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool _value;
 
-	public UIToggle() { all.Add(this); }
+	public UIToggle()
+	{
+		all.RemoveAll(t => t == null);
+		all.Add(this);
+	}
 
 	// Turning one toggle of a group on turns the others off; onChange runs for each that changes.
 	public bool value
