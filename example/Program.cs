@@ -30,8 +30,10 @@ public static class Program
 	{
 		string[] a = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0 || a[0].StartsWith("#")) return true;
-		GameObject go = a.Length > 1 ? Find(a[1]) : null;
-		if (a.Length > 1 && go == null && a[0] != "load" && a[0] != "joystick" && a[0] != "frames" && a[0] != "key" && a[0] != "axis")
+		// These commands name an object.
+		bool named = a.Length > 1 && Array.IndexOf(new[] { "click", "press", "release", "drag", "enter", "leave", "move", "rotate", "show" }, a[0]) >= 0;
+		GameObject go = named ? Find(a[1]) : null;
+		if (named && go == null)
 		{
 			Console.WriteLine("No object named " + a[1]);
 			return true;

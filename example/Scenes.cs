@@ -469,22 +469,10 @@ public static class Scenes
 				cell.Arrow = Hidden("Arrow" + key, g);
 				cell.NPCs = Obj("NPCs" + key, g, 5, 0, 5);
 				Obj("Pedestrian", cell.NPCs, 0, 0, 0);
-				IWTurnCell turn = cell as IWTurnCell;
-				IWBusTerminal bus = cell as IWBusTerminal;
-				if (turn != null)
-				{
-					turn.EnterTurnRight = Hidden("EnterTurnRight" + key, g);
-					turn.EnterTurnLeft = Hidden("EnterTurnLeft" + key, g);
-					turn.ExitTurnRight = Hidden("ExitTurnRight" + key, g);
-					turn.ExitTurnLeft = Hidden("ExitTurnLeft" + key, g);
-				}
-				if (bus != null)
-				{
-					bus.EnterTurnRight = Hidden("EnterTurnRight" + key, g);
-					bus.EnterTurnLeft = Hidden("EnterTurnLeft" + key, g);
-					bus.ExitTurnRight = Hidden("ExitTurnRight" + key, g);
-					bus.ExitTurnLeft = Hidden("ExitTurnLeft" + key, g);
-				}
+				// Cargo, fuel and bus cells have the same four turn arrows, set by name as a scene file sets them.
+				if (cell is IWTurnCell || cell is IWBusTerminal)
+					foreach (string arrow in new[] { "EnterTurnRight", "EnterTurnLeft", "ExitTurnRight", "ExitTurnLeft" })
+						cell.GetType().GetField(arrow).SetValue(cell, Hidden(arrow + key, g));
 				IWAsset asset = null;
 				if (cell is IWCargoCell)
 				{
