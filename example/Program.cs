@@ -60,18 +60,24 @@ public static class Program
 		case "quit": return false;
 		default: Console.WriteLine("Unknown command " + a[0]); break;
 		}
-		if (Application.levelToLoad != null) Console.WriteLine("The game asks the engine to load " + Application.levelToLoad + " (next: " + CTSGlobals.NextLevelName + ")");
 		if (Application.additiveLevel != null) Console.WriteLine("The game asks the engine to add " + Application.additiveLevel);
 		if (Application.quitRequested) Console.WriteLine("The game asks the engine to quit");
-		Application.levelToLoad = Application.additiveLevel = null;
+		Application.additiveLevel = null;
 		Application.quitRequested = false;
 		return true;
 	}
 
-	// An active object by that name first, then any.
+	// An active object by that name first, then any; NAME#N is the N-th made of that name.
 	public static GameObject Find(string name)
 	{
 		GameObject found = null;
+		int hash = name.LastIndexOf('#'), n;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+		{
+			foreach (GameObject g in Engine.objects)
+				if (g.name == name.Substring(0, hash) && --n == 0) return g;
+			return null;
+		}
 		foreach (GameObject g in Engine.objects)
 			if (g.name == name && (found == null || (g.activeInHierarchy && !found.activeInHierarchy))) found = g;
 		return found;
@@ -102,11 +108,11 @@ public static class Program
 		UICamera.Notify(go, message, arg);
 	}
 
-	// The player's vehicle enters or leaves the nearest active trigger of that name.
+	// The player's vehicle enters or leaves the nearest active trigger of that name, or the one NAME#N names.
 	public static void Trigger(string name, string message)
 	{
 		Collider vehicle = IWPlayer.Instance.GetComponent<Collider>();
-		Collider best = null;
+		Collider best = name.Contains("#") ? Find(name).GetComponent<Collider>() : null;
 		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
 			if (c.name == name && c.enabled && (best == null || Vector3.Distance(c.transform.position, vehicle.transform.position) < Vector3.Distance(best.transform.position, vehicle.transform.position))) best = c;
 		if (best == null) Console.WriteLine("No active trigger named " + name);

@@ -7,16 +7,28 @@ using UnityEngine;
 
 public static class Scenes
 {
-	static int _slot;
+	static int _slot, _vehicle;
 	static GameObject _ui;
+
+	// The scene files by the names the game loads them under: the engine loads them at the end of a frame.
+	static Scenes()
+	{
+		foreach (string name in new[] { "LevelLoader", "menu", "IW_World2", "IW_World" })
+			Engine.scenes[name] = delegate
+			{
+				Console.WriteLine("The game asks the engine to load " + name + " (next: " + CTSGlobals.NextLevelName + ")");
+				Load(name, _vehicle);
+			};
+	}
 
 	public static void Load(string scene, int vehicle)
 	{
 		Engine.Unload();
-		WelcomeSheet.HAVE_MAP_CELL = scene == "world";
+		_vehicle = vehicle;
 		if (scene == "menu") Engine.Load(Menu);
-		else if (scene == "level") Engine.Load(delegate { Game(vehicle, false); Levels(); });
-		else if (scene == "world") Engine.Load(delegate { Game(vehicle, true); World(); });
+		else if (scene == "level" || scene == "IW_World2") Engine.Load(delegate { Game(vehicle, false); Levels(); });
+		else if (scene == "world" || scene == "IW_World") Engine.Load(delegate { Game(vehicle, true); World(); });
+		else if (scene == "LevelLoader") Engine.Load(delegate { Obj("LevelLoader", null, 0, 0, 0).AddComponent<LevelLoader>(); });
 		else throw new ArgumentException("No scene " + scene);
 	}
 
@@ -176,7 +188,7 @@ public static class Scenes
 		GarageSheet garage = Hidden("Garage", root).AddComponent<GarageSheet>();
 		WheelsSheet wheels = Hidden("Wheels", root).AddComponent<WheelsSheet>();
 		ExitGameSheet exit = Hidden("Exit", root).AddComponent<ExitGameSheet>();
-		MenuSheet loading = Hidden("Loading", root).AddComponent<MenuSheet>();
+		MenuSheet loading = Hidden("Loading", root).AddComponent<LoadingSheet>();
 		Label("LoadingLabel", loading.gameObject, "Loading...");
 		menu.StartSheet = welcome;
 
@@ -264,6 +276,7 @@ public static class Scenes
 	// What the level and map scenes share: the game manager, HUD, dialogs, inputs and vehicles.
 	static void Game(int vehicle, bool map)
 	{
+		WelcomeSheet.HAVE_MAP_CELL = map;
 		GameObject ui = UI();
 		Vehicles();
 		GameObject go = Obj("GameManager", null, 0, 0, 0);

@@ -38,11 +38,14 @@ public class IWCargoCenter : IWAsset
 	{
 		_cargo.Add(cargo);
 		cargo.CargoCenter = this;
+		// Cargo stands under its centre, so it moves with the world origin.
+		cargo.transform.parent = transform;
 	}
 
 	public void Remove(CargoBase cargo)
 	{
 		_cargo.Remove(cargo);
+		cargo.transform.parent = null;
 	}
 
 	public void ActivatePickup(bool active)

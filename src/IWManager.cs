@@ -146,10 +146,14 @@ public class IWManager : MonoBehaviour
 		return Array.Find(cell.GetComponentsInChildren<IWDestination>(), d => d.Type == type);
 	}
 
-	// The count nearest cells holding a destination of that type whose asset data passes the filter.
+	// The count nearest cells holding a destination of that type whose asset data passes the filter; none without a cell.
 	public IWRouteData[] FindDestinationRoute(IWCell cell, TrafficWaypoint waypoint, IWDestinationType type, int count, Predicate<object> filter = null)
 	{
 		List<IWRouteData> routes = new List<IWRouteData>();
+		if (cell == null)
+		{
+			return routes.ToArray();
+		}
 		Dictionary<IWCell, IWCell> previous = new Dictionary<IWCell, IWCell>();
 		Dictionary<IWCell, IWDirection> entry = new Dictionary<IWCell, IWDirection>();
 		foreach (IWCell c in Reach(cell, previous, entry))

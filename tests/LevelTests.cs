@@ -156,6 +156,17 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void GpsOpensWithNoRoutesWithoutAMap()
+	{
+		Load("level");
+		Run("click GPS");
+		Assert.True(Active("GPSDialog"));
+		Assert.False(Active("Route0"));
+		Run("click GPSFuel");
+		Assert.Equal("Unable to find path to fuel station!", Text("Notification"));
+	}
+
+	[Fact]
 	public void AnEmptyTankCallsForHelp()
 	{
 		Load("level");
@@ -220,7 +231,7 @@ public class LevelTests
 		Assert.Contains("Ad: interstitial", Debug.History);
 		Run("click QuitYes");
 		Engine.Frames(30);
-		Assert.Equal("LevelLoader", Application.levelToLoad);
+		Assert.True(Active("Welcome"));
 		Assert.Equal("menu", CTSGlobals.NextLevelName);
 		Assert.StartsWith("0,", PlayerPrefs.GetString("Stats", ""));
 	}
@@ -262,7 +273,7 @@ public class LevelTests
 		Assert.True(((CTSVehicle)Vehicle).Trailer.rigidbody.freezeRotation);
 		Run("click LoseQuit");
 		Engine.Frames(30);
-		Assert.Equal("LevelLoader", Application.levelToLoad);
+		Assert.True(Active("Welcome"));
 	}
 
 	[Fact]

@@ -59,6 +59,22 @@ public class MenuTests
 		Assert.Equal((int)InputMode.eSteeringWheelLeft, PlayerPrefs.GetInt("InputMode"));
 	}
 
+	[Fact]
+	public void NextLoadsTheChosenSceneThroughLevelLoaderAndQuitReturnsToTheMenu()
+	{
+		Load("menu", 0, 20);
+		Run("click Play", "click Item1", "frames 20", "click Next", "frames 120");
+		Assert.True(Active("Level1"));
+		Assert.True(Active("Truck"));
+
+		Load("world");
+		Run("click ExitButton", "click QuitYes", "frames 120");
+		Assert.True(Active("Welcome"));
+		Assert.Equal(2, Debug.History.FindAll(l => l == "Ad: interstitial").Count);
+		Run("click Play", "click Item1", "frames 20", "click Next", "frames 120");
+		Assert.True(Active("Cell0_0"));
+	}
+
 	static void OpenWheels()
 	{
 		Load("menu", 0, 20);
@@ -75,8 +91,7 @@ public class MenuTests
 		Assert.Equal(new[] { "Standard", "Offroad", "Chrome", "Gold" }, order);
 		Assert.Equal("Owned", Find("BuySell").GetComponentInChildren<UILabel>().text);
 
-		GameObject offroad = grid.GetChild(1).gameObject;
-		Program.Click(offroad);
+		Run("click WheelItem(Clone)#2");
 		Assert.Equal("$300", Text("ItemPrice"));
 		Run("click BuySell");
 		Assert.Equal(700, LocalPlayer.Instance().Funds);

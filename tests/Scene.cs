@@ -21,6 +21,7 @@ public static class Scene
 		Input.joysticks = new string[0];
 		typeof(LocalPlayer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CTSGlobals.NextLevelName = null;
+		WelcomeSheet.HAVE_MAP_CELL = false;
 	}
 
 	public static void Run(params string[] lines)

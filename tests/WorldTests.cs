@@ -44,6 +44,21 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void CargoMovesWithTheOriginSoASecondJobCanBeTaken()
+	{
+		Load("world");
+		Run("move Truck 0 1 60", "frames 2", "move Truck 0 1 160", "frames 2", "enter Trailer(Clone)", "click TrailerBtn", "click Dest0", "frames 60");
+		Run("move Truck 100 1 0", "frames 2", "move Truck 200 1 0", "frames 2", "enter CargoCenter2_2", "click TrailerBtn", "frames 60", "click RewardOk");
+		Run("move Truck 0 1 -100", "frames 2", "move Truck 0 1 -200", "frames 2", "enter Trailer(Clone)", "click TrailerBtn");
+		Assert.Equal("Graz: Alpine Cargo - 24 km", Find("Dest0").GetComponentInChildren<UILabel>().text);
+		Assert.Null(Find("Dest1"));
+		Run("click Dest0", "frames 60", "move Truck -100 1 0", "frames 2", "move Truck -200 1 0", "frames 2");
+		Run("move Truck -200 1 100", "frames 2", "move Truck -200 1 200", "frames 2", "enter CargoCenter0_2", "click TrailerBtn", "frames 60");
+		Assert.Null(Vehicle.Cargo);
+		Assert.True(Active("RewardDialog"));
+	}
+
+	[Fact]
 	public void DestinationsListOnlyReachableUnusedOnes()
 	{
 		Load("world");

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the host part that loads a scene, wakes its behaviours,
-// runs frames (Start, Update, LateUpdate, coroutines, Invoke) and delivers messages by name.
+// runs frames (Start, Update, LateUpdate, coroutines, Invoke, then a level load) and delivers messages by name.
 // Not the engine: one global world, driven by the host (the example or a test).
 using System;
 using System.Collections;
@@ -12,6 +12,8 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 0.02f;
 		public static List<GameObject> objects = new List<GameObject>();
+		// The host's scenes by the names the game loads them under.
+		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static List<Timed> invokes = new List<Timed>();
 		static List<Timed> coroutines = new List<Timed>();
@@ -94,6 +96,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all)
 				if (!b.destroyed && b.started && b.isActiveAndEnabled) Send(b, "LateUpdate", null);
 			Input.EndFrame();
+			// As in the engine, a load that the game asked for is carried out at the end of the frame.
+			Action scene;
+			if (Application.levelToLoad != null && scenes.TryGetValue(Application.levelToLoad, out scene)) scene();
 		}
 
 		public static void Frames(int n)
