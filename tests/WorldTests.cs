@@ -5,11 +5,11 @@ using static Scene;
 
 public class WorldTests
 {
-	// From the spawn at 0_0 to the cargo centre at 0_2, then a job to Linz at 2_0 (destination 1).
-	static void TakeJob()
+	// From the spawn at 0_0 to the cargo centre at 0_2, then a job to Linz at 2_0 (Dest1) or Wels at 2_2 (Dest0).
+	static void TakeJob(string dest = "Dest1")
 	{
 		Load("world");
-		Run("move Truck 0 1 60", "frames 2", "move Truck 0 1 160", "frames 2", "enter Trailer(Clone)", "click TrailerBtn", "click Dest1", "frames 60");
+		Run("move Truck 0 1 60", "frames 2", "move Truck 0 1 160", "frames 2", "enter Trailer(Clone)", "click TrailerBtn", "click " + dest, "frames 60");
 	}
 
 	// After a job taken at 'x_y' the origin is that cell; drives to the destination 2_0 and parks.
@@ -46,8 +46,7 @@ public class WorldTests
 	[Fact]
 	public void CargoMovesWithTheOriginSoASecondJobCanBeTaken()
 	{
-		Load("world");
-		Run("move Truck 0 1 60", "frames 2", "move Truck 0 1 160", "frames 2", "enter Trailer(Clone)", "click TrailerBtn", "click Dest0", "frames 60");
+		TakeJob("Dest0");
 		Run("move Truck 100 1 0", "frames 2", "move Truck 200 1 0", "frames 2", "enter CargoCenter2_2", "click TrailerBtn", "frames 60", "click RewardOk");
 		Run("move Truck 0 1 -100", "frames 2", "move Truck 0 1 -200", "frames 2", "enter Trailer(Clone)", "click TrailerBtn");
 		Assert.Equal("Graz: Alpine Cargo - 24 km", Find("Dest0").GetComponentInChildren<UILabel>().text);
