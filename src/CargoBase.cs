@@ -53,7 +53,7 @@ public class CargoBase : MonoBehaviour
 			  }
 			
 			// Without a map, every player collider entering triggers, with no job or count check.
-			if(!WelcomeSheet.HAVE_MAP_CELL  ){
+			else if(!WelcomeSheet.HAVE_MAP_CELL  ){
 				CGM.OnCargoTriggered(true);
                 current = this;
 			}
@@ -63,12 +63,13 @@ public class CargoBase : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.GetComponentInParent<IWPlayer>() != null)
+        // Colliders that a release forgot are not counted out again.
+        if (other.GetComponentInParent<IWPlayer>() != null && _count > 0)
         {
 
             _count --;
-            // Untriggers only when the last player collider has left and a job is still assigned.
-            if (_count == 0 && _job != null)
+            // Untriggers when the last player collider has left, with a map only while a job is assigned.
+            if (_count == 0 && (_job != null || !WelcomeSheet.HAVE_MAP_CELL))
             {
                 CGM.OnCargoTriggered(false);
                 current = null;
@@ -127,6 +128,7 @@ public class CargoBase : MonoBehaviour
             {
                 CGM.OnCargoTriggered(false);
                 _count = 0;
+                current = null;
             }
         }
     }

@@ -105,7 +105,9 @@ public class LevelTests
 		Run("click TrailerBtn", "frames 60");
 		Assert.IsType<Trailer>(Vehicle.Cargo);
 		Assert.False(Active("TrailerBtn"));
-		Run("move Truck 0 1 250", "frames 1", "enter Delivery", "click TrailerBtn", "frames 60");
+		Run("move Truck 0 1 250", "frames 1", "enter Delivery", "leave Delivery");
+		Assert.False(Active("TrailerBtn"));
+		Run("enter Delivery", "click TrailerBtn", "frames 60");
 		Assert.Null(Vehicle.Cargo);
 		Assert.Equal("$500", Text("RewardMoney"));
 		Assert.Contains("Ad: interstitial", Debug.History);
