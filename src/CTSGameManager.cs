@@ -38,8 +38,6 @@ public class CTSGameManager : CarGameManager
 	{
 		instance = this;
 
-		APIManager api = Api;
-
 		if (MatMaps != null && MatMaps.Length > 0)
 		{
 			// Each target material takes the source's shader and properties. OnDestroy restores
@@ -177,14 +175,14 @@ public class CTSGameManager : CarGameManager
 		return obj;
 	}
 
-	void CruiseCallaback(object arg)
+	void CruiseCallback(object arg)
 	{
 		bool on = (bool)arg;
 
 		_gmh.CruiseControl.defaultColor = on ? Color.blue : Color.white;
 	}
 	
-	bool FilterLightCargoCenters(System.Object arg)
+	bool FilterLightCargoCenters(object arg)
 	{
 		IWAssetData data = arg as IWAssetData;
 		if (data != null)
@@ -197,11 +195,11 @@ public class CTSGameManager : CarGameManager
 				{
 					// Only CargoCenter lists with more than three elements can pass, and then only
 					// when the third element equals 1.
-					return ((Convert.ToInt32(list[2]) == 1));
+					return Convert.ToInt32(list[2]) == 1;
 				}
 			}
 		}
-		return (false);
+		return false;
 	}
 
 	/// <summary>
@@ -272,7 +270,6 @@ public class CTSGameManager : CarGameManager
 		}
 		else if (r.Error == "HTTP Error")
 		{
-			APIRequest req = r.Request;
 			MessageManager.Instance.AddMessage("Please check your Internet connection!", "Error", new SSTools.Callback(delegate()
 			                                                                                                            {
 			}), "Retry");
@@ -293,28 +290,27 @@ public class CTSGameManager : CarGameManager
 			BetterList<IWRoadData> entries = new BetterList<IWRoadData> ();
 			BetterList<IWRoadData> exits = new BetterList<IWRoadData> ();
 			cell.GetAllTrafficEntries (entries, exits);
-			IWRoadData postion = null;
+			IWRoadData entry = null;
 			
 			foreach (IWRoadData r in entries) {
 				// The truck is put back at the entry it came in through. If there is none, the
 				// first entry of the cell is used, so the cell must have at least one.
 				if (r.direction == _activeCellEntry) {
-					postion = r;
+					entry = r;
 					break;
 				}
 			}
-			if (postion == null) {
-				postion = entries [0];
+			if (entry == null) {
+				entry = entries [0];
 			}
 			
-			VehicleInputManager _vim = this._vim;
-			_vim.transform.rotation = postion.waypoint.Transf.rotation;
+			_vim.transform.rotation = entry.waypoint.Transf.rotation;
 			
 			RaycastHit hit;
 			GameObject spawnObj = new GameObject ("helpspawnpoint");
 			// Only layer 12 is hit, within 10 units below the waypoint. The spawn point is lifted
 			// 0.8 units above the hit.
-			if (Physics.Raycast (postion.waypoint.Transf.position, 
+			if (Physics.Raycast (entry.waypoint.Transf.position, 
 			                    -Vector3.up, out hit, 10.0f, 1 << 12)) {
 				spawnObj.transform.position = hit.point;
 				spawnObj.transform.Translate (0.8f * Vector3.up);
@@ -333,7 +329,6 @@ public class CTSGameManager : CarGameManager
 			
 			DestroyImmediate (spawnObj);
 		} else {
-			VehicleInputManager _vim = this._vim as VehicleInputManager;
 			print (HelpResetLogic.Instance.CurColliObj == null ? "111" : "222w");
 			CTSVehicle vehicle = _vim as CTSVehicle;
 			if (HelpResetLogic.Instance.CurColliObj != null) {
@@ -341,10 +336,6 @@ public class CTSGameManager : CarGameManager
 				Invoke ("Change", 2.0f);
 				_vim.transform.rotation = HelpResetLogic.Instance.CurColliObj.transform.rotation;
 				_vim.transform.position = HelpResetLogic.Instance.CurColliObj.transform.position;
-				
-			} else {
-				_vim.transform.rotation = _vim.transform.rotation;
-				_vim.transform.position = _vim.transform.position;
 			}
 			if (vehicle != null && vehicle.Trailer != null) {
 				Trailer trailer = vehicle.Trailer;
@@ -377,7 +368,6 @@ public class CTSGameManager : CarGameManager
 	}
 
 	public	void	Change() {
-		VehicleInputManager _vim = this._vim; 
 		_vim.transform.rigidbody.freezeRotation = false;
 		CTSVehicle vehicle = _vim as CTSVehicle;
 		if (vehicle != null && vehicle.Trailer != null) {		
@@ -447,8 +437,6 @@ public class CTSGameManager : CarGameManager
 			IWCargoCell cell = cc.GetComponentInParent<IWCargoCell>();
 			if (Api != null)
 			{
-
-				object[] args = {cc, cell};
 				OnJobList(cc, cell, jobs);
 			}
 		}
@@ -474,7 +462,7 @@ public class CTSGameManager : CarGameManager
 	{
 		if (_localVehicle != null)
 		{
-			_vim.SetCruiseControl(new SSTools.CallbackArg(CruiseCallaback));
+			_vim.SetCruiseControl(new SSTools.CallbackArg(CruiseCallback));
 		}
 	}
 
@@ -495,7 +483,7 @@ public class CTSGameManager : CarGameManager
 	void OnApplicationQuit()
 	{
 		OnQuit_Yes();
-		UnityEngine.Debug.Log ("dwada++4135");
+		Debug.Log ("dwada++4135");
 	}
 
 	// when game is over, we show a quit and cancel dialog to see if user really want to quit.
@@ -528,9 +516,9 @@ public class CTSGameManager : CarGameManager
 			_vim.enabled = false;
 			
 			// Disable shifting gear.
-			Drivetrain _localDrivetrain = _vim.GetComponent<Drivetrain>();
+			Drivetrain localDrivetrain = _vim.GetComponent<Drivetrain>();
 			// Shifting is disabled while the reward dialog is open. OnRewardOk gives control back.
-			_localDrivetrain.gear = _localDrivetrain.first;
+			localDrivetrain.gear = localDrivetrain.first;
 			
 			// The displayed distance is (this leg + distance carried from earlier sessions) / 1000
 			// using integer division. For example, 2500 + 800 gives 3. Distance_Use and Fuel_Use
@@ -614,7 +602,7 @@ public class CTSGameManager : CarGameManager
 	{
 	}
 
-	void OnIWCellChanged(System.Object arg)
+	void OnIWCellChanged(object arg)
 	{
 		object[] part = arg as object[];
 		IWCell cell = part [0] as IWCell;
@@ -650,40 +638,40 @@ public class CTSGameManager : CarGameManager
 			_spawnNavigate = false;
 
 			char[] delim = {' '};
-			string[] part1 = _local.Spawn.Split(delim);
+			string[] spawn = _local.Spawn.Split(delim);
 			IWDirection dir = _activeCellEntry;
 
-			if(_iw.Cells.ContainsKey (part1 [0]))
+			if(_iw.Cells.ContainsKey (spawn [0]))
 			{
 
-				IWCell _cell = _iw.Cells[part1 [0]].cell;
-				if (_cell != null && dir != IWDirection.IWNone) {
+				IWCell spawnCell = _iw.Cells[spawn [0]].cell;
+				if (spawnCell != null && dir != IWDirection.IWNone) {
 					trafficWaypoint = null;
 					switch (dir) {
 					case IWDirection.IWNorth:
 						// The first entry waypoint on the recorded side is used as the route
 						// start, so that side must have at least one entry.
-						trafficWaypoint = _cell.TrafficNorthEntries [0];
+						trafficWaypoint = spawnCell.TrafficNorthEntries [0];
 						break;
 					case IWDirection.IWSouth:
-						trafficWaypoint = _cell.TrafficSouthEntries [0];
+						trafficWaypoint = spawnCell.TrafficSouthEntries [0];
 						break;
 					case IWDirection.IWWest:
-						trafficWaypoint = _cell.TrafficWestEntries [0];
+						trafficWaypoint = spawnCell.TrafficWestEntries [0];
 						break;
 					case IWDirection.IWEast:
-						trafficWaypoint = _cell.TrafficEastEntries [0];
+						trafficWaypoint = spawnCell.TrafficEastEntries [0];
 						break;
 					}
-					LightTruck _lighttruck = _vim as LightTruck;
+					LightTruck lightTruck = _vim as LightTruck;
 					IWManager.IWRouteData[] rd = null;
-					if(_lighttruck != null)
+					if(lightTruck != null)
 					{
-						rd = _iw.FindDestinationRoute(_cell, trafficWaypoint, IWDestinationType.IWDestination3, 1, 
+						rd = _iw.FindDestinationRoute(spawnCell, trafficWaypoint, IWDestinationType.IWDestination3, 1, 
 						                              FilterLightCargoCenters);
 					}
 					else
-						rd = _iw.FindDestinationRoute(_cell, trafficWaypoint, IWDestinationType.IWDestination3, 1);
+						rd = _iw.FindDestinationRoute(spawnCell, trafficWaypoint, IWDestinationType.IWDestination3, 1);
 					if (rd.Length > 0) {
 						OnNavigateToPU(rd[0]);
 					}
@@ -694,7 +682,7 @@ public class CTSGameManager : CarGameManager
 		
 	}
 	
-	void OnIWNextTarget(System.Object arg)
+	void OnIWNextTarget(object arg)
 	{
 		object[] part = arg as object[];
 		IWDestination dest = part[0] as IWDestination;
@@ -743,7 +731,7 @@ public class CTSGameManager : CarGameManager
 		}
 	}
 	
-	void OnIWPathUpdated(System.Object arg)
+	void OnIWPathUpdated(object arg)
 	{
 		var rd = arg as IWManager.IWRouteData;
 		if (rd != null)
@@ -754,13 +742,11 @@ public class CTSGameManager : CarGameManager
 		}
 	}
 	
-	void OnIWTargetReached(System.Object arg)
+	void OnIWTargetReached(object arg)
 	{
 		object[] part = arg as object[];
 		IWDestination dest = part[0] as IWDestination;
 		IWManager.IWRouteData rd = part[1] as IWManager.IWRouteData;
-		int curidx = (int)part[2];
-		int curpos = (int)part[3];
 		
 		var cc = dest.Asset as IWCargoCenter;
 		if (cc != null)
@@ -805,62 +791,62 @@ public class CTSGameManager : CarGameManager
 
 	void OnJobDest (Job j, IWCargoCenter cc, CargoBase cb) {
 		j.ClearDestinations ();
-		List<JobDestination> jsDest = new List<JobDestination> ();
-		List<JobDestination> j1Dest = new List<JobDestination> ();
+		List<JobDestination> allDest = new List<JobDestination> ();
+		List<JobDestination> chosenDest = new List<JobDestination> ();
 
 		int size = Sheet_913_manager.gameDes3.Length;
 
-		List<UnityEngine.Vector2> temp = Sheet_913_manager._instance.gameDes;
+		List<Vector2> cells = Sheet_913_manager._instance.gameDes;
 		string[] names = Sheet_913_manager.gameDes3;
 
 		int maxdistance = 0;
-		Dictionary<int, int> temp1 = new Dictionary<int, int> ();
-		List<int> temp2 = new List<int> ();
+		Dictionary<int, int> candidates = new Dictionary<int, int> ();
+		List<int> distances = new List<int> ();
 
 		for (int i = 0; i < size; i++) {
 			// A zero coordinate has no cell to route to, so it gets a placeholder entry with zero
-			// distance. That entry stays in jsDest so indexes still line up with i.
-			if (temp[i] == UnityEngine.Vector2.zero)
-					jsDest.Add(new JobDestination (i, 0, 0, "Passau: Epic Logistics"));
+			// distance. That entry stays in allDest so indexes still line up with i.
+			if (cells[i] == Vector2.zero)
+					allDest.Add(new JobDestination (i, 0, 0, "Passau: Epic Logistics"));
 			else {
 
-			int x = (int)temp[i].x;
-			int y = (int)temp[i].y;
+			int x = (int)cells[i].x;
+			int y = (int)cells[i].y;
 
 			var rd = _iw.SetRouteTarget(x, y, IWDirection.IWEast | IWDirection.IWNorth
                                          | IWDirection.IWSouth | IWDirection.IWWest, IWDestinationType.IWDestination3, IWPlayer.Instance.Cell);
 			if (rd == null || rd.path.size == 0) {
-					jsDest.Add (new JobDestination (i, 0, 0, "Passau: Epic Logistics"));
+					allDest.Add (new JobDestination (i, 0, 0, "Passau: Epic Logistics"));
 				} else {
-					int tmp = rd.path.size - 1;
+					int distance = rd.path.size - 1;
 
-					jsDest.Add (new JobDestination (i, tmp, tmp, names[i]));
+					allDest.Add (new JobDestination (i, distance, distance, names[i]));
 					// Only reachable destinations more than zero cells away that the player has
 					// not already delivered to become candidates. Used_destion_i is filled when
 					// cargo is dropped at a matching company.
-					if (tmp > 0 && !LocalPlayer.Instance ().Used_destion_i.Contains (i)) {
-						temp1.Add (i, tmp);
-						temp2.Add (tmp);
-						UnityEngine.Debug.Log ("+++: " + i);
+					if (distance > 0 && !LocalPlayer.Instance ().Used_destion_i.Contains (i)) {
+						candidates.Add (i, distance);
+						distances.Add (distance);
+						Debug.Log ("+++: " + i);
 					}
 				}
 			}
 		}
 
-		temp2.Sort ();
+		distances.Sort ();
 		int num = 0;
 
 		// Distances are sorted ascending and only a strictly larger distance is taken, so each
 		// distinct distance yields one destination and ties keep just the first matching key in
 		// dictionary order. For example, distances 3, 3, 5, 7 give three destinations at 3, 5 and
 		// 7. At most 15 are kept.
-		for (int i = 0; i < temp2.Count; i++) {
-			if (temp2[i] > maxdistance) {
-				maxdistance = temp2[i];
+		for (int i = 0; i < distances.Count; i++) {
+			if (distances[i] > maxdistance) {
+				maxdistance = distances[i];
 				num ++;
-				foreach (int n in temp1.Keys) {
-					if (temp1[n].Equals(temp2[i])) {
-						j1Dest.Add (jsDest[n]);
+				foreach (int n in candidates.Keys) {
+					if (candidates[n].Equals(distances[i])) {
+						chosenDest.Add (allDest[n]);
 						break;
 					}
 				}
@@ -870,9 +856,9 @@ public class CTSGameManager : CarGameManager
 			}
 		}
 
-		for (int i = 0; i < j1Dest.Count; i++) {
-			UnityEngine.Debug.Log("Destion=  " +j1Dest[i].Simpledistance);
-			j.AddDestination (j1Dest[i]);
+		for (int i = 0; i < chosenDest.Count; i++) {
+			Debug.Log("Destion=  " +chosenDest[i].Simpledistance);
+			j.AddDestination (chosenDest[i]);
 		}
 		
 		_gmh.JobDest.Initialize(j, cc, cb);
@@ -883,9 +869,7 @@ public class CTSGameManager : CarGameManager
 		if (center != null) {
 			// Jobs are generated once per center, each with a pickup key of its cell.
 			if (!center.Initialized) {
-				List<Job> jobsRes = new List<Job> ();
-				List<Job> jobsOut = new List<Job> ();
-				jobsRes = GetAllJobs (center.Spawns.Length);
+				List<Job> jobsRes = GetAllJobs (center.Spawns.Length);
 				if (cell != null)
 					for (int i = 0; i < jobsRes.Count; i++) {
 						Job j = jobsRes [i];
@@ -905,9 +889,9 @@ public class CTSGameManager : CarGameManager
 		if (_job != null) {
 
 			if (_job.Destination != null && cell != null) {
-				center.InitJobs (lst, _job != null ? true : false, _job.Destination == cell.GetKey () ? true : false);
+				center.InitJobs (lst, true, _job.Destination == cell.GetKey ());
 			} else {
-				center.InitJobs (lst, _job != null ? true : false, false);
+				center.InitJobs (lst, true, false);
 			}
 		} else {
 			center.InitJobs(lst, false, false);
@@ -963,11 +947,11 @@ public class CTSGameManager : CarGameManager
 	void OnOpenGPSBtn()
 	{
 		IWPlayer play = IWPlayer.Instance;
-		LightTruck _lighttruck = _vim as LightTruck;
+		LightTruck lightTruck = _vim as LightTruck;
 		IWManager.IWRouteData[] rds = null;
 		// The GPS searches the two nearest cargo centers only while no job is taken.
 		if (_job == null) {
-			if(_lighttruck != null)
+			if(lightTruck != null)
 			{
 				rds = _iw.FindDestinationRoute(play.Cell, play.Waypoint, IWDestinationType.IWDestination3, 2, 
 				                               FilterLightCargoCenters);
@@ -976,11 +960,11 @@ public class CTSGameManager : CarGameManager
 				rds = _iw.FindDestinationRoute(play.Cell, play.Waypoint, IWDestinationType.IWDestination3, 2);
 		}
 		string[] cc_address = null;
-		string[] cc_address1 = null;
+		string[] cc_logo = null;
 		if (rds != null && rds.Length > 0)
 		{
 			cc_address = new string[rds.Length];
-			cc_address1 = new string[rds.Length];
+			cc_logo = new string[rds.Length];
 
 			for(int i = 0; i < rds.Length; i++){
 				IWCellData cell = _iw.Cells[rds[i].key];
@@ -992,13 +976,13 @@ public class CTSGameManager : CarGameManager
 						IList list = custom ["CargoCenter"] as IList;
 						if (list.Count > 1) {
 							cc_address [i] = list [1] as string;
-							cc_address1[i] = _gmh.JobDest.FindSpriteName(list [1] as string);
+							cc_logo[i] = _gmh.JobDest.FindSpriteName(list [1] as string);
 						}
 					}
 				}
 			}
 		}
-		_gmh.SimpleGPS.Show (_job, rds, cc_address, cc_address1);
+		_gmh.SimpleGPS.Show (_job, rds, cc_address, cc_logo);
 	}
 
 	void OnPayCompleted(APIResponse r)
@@ -1084,11 +1068,10 @@ public class CTSGameManager : CarGameManager
 		Debug.Log("Quit");
 		_gmh.QuitConfirm.SetActive(false);
 		
-		VehicleInputManager vim = _vim; 
-		if (vim != null)
+		if (_vim != null)
 		{
-			_local.DriveCam = vim.ActiveCamera;
-			GameData.GetVehicle(_local.VehicleID).Fuel = vim.GetFuelLevel();
+			_local.DriveCam = _vim.ActiveCamera;
+			GameData.GetVehicle(_local.VehicleID).Fuel = _vim.GetFuelLevel();
 		}
 		
 		_local.Save(GameData);
@@ -1137,9 +1120,7 @@ public class CTSGameManager : CarGameManager
 	
 	private void OnTakeJob(Job j, IWCargoCenter cc, CargoBase cb, JobDestination jd)
 	{
-		Job _job = j;
-
-		if (_job.ID == j.ID && !string.IsNullOrEmpty(j.Destination))
+		if (!string.IsNullOrEmpty(j.Destination))
 		{
 			OverlayManager.Instance.DoCycle(delegate() {
 				UpdateWorldOrigin();
@@ -1149,8 +1130,8 @@ public class CTSGameManager : CarGameManager
 				_vim.AttachCargo(cb);
 				
 				// Enable shifting gear.
-				Drivetrain _localDrivetrain = _vim.GetComponent<Drivetrain>();
-				_localDrivetrain.gear = _localDrivetrain.first;
+				Drivetrain localDrivetrain = _vim.GetComponent<Drivetrain>();
+				localDrivetrain.gear = localDrivetrain.first;
 			
 				cc.ActivatePickup(false);
 
@@ -1167,27 +1148,17 @@ public class CTSGameManager : CarGameManager
 				NavigateToJobDestination(j.Destination);
 		
 				if (WelcomeSheet.HAVE_MAP_CELL) {
-					Notification.Add("Job received!\n'" + _job.Name + "'", true);
+					Notification.Add("Job received!\n'" + j.Name + "'", true);
 				}
 			}, null);
 			// The field is set immediately, while the attach inside DoCycle runs later. Only jobs
 			// with a destination are taken.
-			this._job = _job;
-			this._job.Destination = j.Destination;
+			_job = j;
 		}
 
 	}
 
 	public void OnTakeJobDestination(Job j, JobDestination jd, IWCargoCenter cc, CargoBase cb) {
-		Dictionary<string, object> data = new Dictionary<string, object>();
-
-		// job id, destination id, cargo information
-		data.Add("jobid", j.ID);
-		data.Add("destid", jd.Idx);
-		data.Add("cckey", j.Pickup);
-		data.Add ("id", _local.ActiveProfile.ID);
-
-		object[] args = { j, cc, cb };
 		OnTakeJob(j, cc, cb, jd);
 
 	LocalPlayer.Instance ().SaveJobs (j.ID, j.CargoID, j.Pickup, j.Destination, j.LightTruck, j.CargoType);
@@ -1197,14 +1168,13 @@ public class CTSGameManager : CarGameManager
 	}
 
 	private void DetachCargoLogic(bool nocell) {
-		VehicleInputManager vim = _vim; 
 
-		IWCargoCenter cc = vim.Cargo.CargoCenter;
+		IWCargoCenter cc = _vim.Cargo.CargoCenter;
 		// This runs while _job is still set, because it reads _job.CargoID. _job is cleared
 		// further down.
 		OnFinishJob(_job.CargoID);
 		// detach cargo so we can keep it or release
-		CargoBase cargo = vim.DetachCargo();
+		CargoBase cargo = _vim.DetachCargo();
 		cargo.CargoCenter = null;
 		cargo.Job = null;
 		// Visible cargo returns to its center only in map-cell mode. Anything else goes back to
@@ -1220,7 +1190,7 @@ public class CTSGameManager : CarGameManager
 			cc.RemoveParking ();
 		}
 		
-		LightTruck lightTruck = vim as LightTruck;
+		LightTruck lightTruck = _vim as LightTruck;
 		// A light truck re-opens the pickup at the center it delivered to.
 		if (lightTruck != null && cc != null) {
 			cc.ActivatePickup (true);
@@ -1239,12 +1209,11 @@ public class CTSGameManager : CarGameManager
 	{
 		if(IWPlayer.Instance != null)
 		{
-			VehicleInputManager vim = _vim;
-			if (vim.Cargo != null)
+			if (_vim.Cargo != null)
 			{
 				// If we have cargo, detach it
 				if (WelcomeSheet.HAVE_MAP_CELL) {
-					IWCargoCenter cc = vim.Cargo.CargoCenter;
+					IWCargoCenter cc = _vim.Cargo.CargoCenter;
 					if (cc != null) {
 						IWCargoCell cell = cc.GetComponentInParent<IWCargoCell> ();
 						_iw.HideDirectionArrows ();
@@ -1252,24 +1221,18 @@ public class CTSGameManager : CarGameManager
 						cell.ResetDirectionArrows ();
 						if (cell.GetKey () == _job.Destination) {
 							PlayerPrefs.SetInt ("Count", 0);
-							BetterList<JobDestination> jdList = new BetterList<JobDestination> ();
-							jdList = _job.GetDestination ();
+							BetterList<JobDestination> jdList = _job.GetDestination ();
 
 							for (int i = 0; i < jdList.size; i++) {
 
 									// The delivered destination is found by company name, and its
 									// index is recorded so OnJobDest stops offering it.
 									if(jdList[i].Name == _job.DestinationCompany) {
-									List<int> temp = LocalPlayer.Instance ().Used_destion_i;
-									temp.Add(jdList[i].Idx);
-									LocalPlayer.Instance ().Used_destion_i = temp;
+									LocalPlayer.Instance ().Used_destion_i.Add(jdList[i].Idx);
 									break;
 								}
 							}
 
-						Dictionary<string, object> data = new Dictionary<string, object> ();
-						data.Add("id", _local.ActiveProfile.ID);
-						data.Add("jobid", _job.ID);
 								DetachCargoLogic (false);
 					}
 				}
@@ -1287,10 +1250,10 @@ public class CTSGameManager : CarGameManager
 				CargoBase cargo = CargoBase.current;
 				if(cargo != null)
 				{
-					LightTruck _lighttruck = vim as LightTruck;
+					LightTruck lightTruck = _vim as LightTruck;
 					Trailer trailer = cargo as Trailer;
 					// A light truck cannot take a Trailer cargo. Other cargo types are allowed.
-					if(_lighttruck != null && trailer != null)
+					if(lightTruck != null && trailer != null)
 					{
 						Notification.Add("You need heavy truck to attach trailers!", true);
 					}
@@ -1301,13 +1264,6 @@ public class CTSGameManager : CarGameManager
 						Sheet_913_manager._instance.cen = cc;
 						if (cc != null)
 						{
-							Dictionary<string, object> data = new Dictionary<string, object>();
-							data.Add("jobid", j.ID);
-							data.Add("cckey", j.Pickup);
-							data.Add ("id", _local.ActiveProfile.ID);
-
-							object[] args = { j, cc, cargo };
-
 							// In map-cell mode the player first picks a destination and the cargo
 							// is attached in OnTakeJob. Otherwise the cargo is attached right
 							// away.
@@ -1324,8 +1280,8 @@ public class CTSGameManager : CarGameManager
 									_vim.AttachCargo(cargo);
 									
 									// Enable shifting gear.
-									Drivetrain _localDrivetrain = _vim.GetComponent<Drivetrain>();
-									_localDrivetrain.gear = _localDrivetrain.first;
+									Drivetrain localDrivetrain = _vim.GetComponent<Drivetrain>();
+									localDrivetrain.gear = localDrivetrain.first;
 									
 									cc.ActivatePickup(false);
 									// save distance and fuel
@@ -1341,8 +1297,7 @@ public class CTSGameManager : CarGameManager
 								}, null);
 								// _job is assigned at once, before the DoCycle callback above has
 								// run.
-								this._job = j;
-								this._job.Destination = j.Destination;
+								_job = j;
 
 							}
 
@@ -1594,21 +1549,20 @@ public class CTSGameManager : CarGameManager
 			LocalTestVehicle = _local.VehicleID;
 		
 		// Handlers are combined with any already registered rather than replacing them.
-		_iw.OnPathUpdated = (SSTools.CallbackArg)System.Delegate.Combine(_iw.OnPathUpdated, new SSTools.CallbackArg(OnIWPathUpdated));
-		_iw.OnTargetReached = (SSTools.CallbackArg)System.Delegate.Combine(_iw.OnTargetReached, new SSTools.CallbackArg(OnIWTargetReached));
-		_iw.OnCellChanged = (SSTools.CallbackArg)System.Delegate.Combine(_iw.OnCellChanged, new SSTools.CallbackArg(OnIWCellChanged));
-		_iw.OnNextTarget = (SSTools.CallbackArg)System.Delegate.Combine(_iw.OnNextTarget, new SSTools.CallbackArg(OnIWNextTarget));
+		_iw.OnPathUpdated += OnIWPathUpdated;
+		_iw.OnTargetReached += OnIWTargetReached;
+		_iw.OnCellChanged += OnIWCellChanged;
+		_iw.OnNextTarget += OnIWNextTarget;
 	}
 
 	void StartLevelLoad()
 	{
-		var vm = _vim;
-		if (vm != null)
+		if (_vim != null)
 		{
-			_local.DriveCam = vm.ActiveCamera;
+			_local.DriveCam = _vim.ActiveCamera;
 			VehicleProperties vp = GameData.GetVehicle(_local.VehicleID);
 			// Mileage adds the whole Stats.Distance of this session.
-			vp.Fuel = vm.GetFuelLevel();
+			vp.Fuel = _vim.GetFuelLevel();
 			vp.Mileage += Stats.Distance;
 		}
 		
@@ -1729,22 +1683,19 @@ public class CTSGameManager : CarGameManager
 				
 				// The truck, a free camera and the trailer are all shifted by the same offset so
 				// they keep their places relative to the moved world.
-				Vector3 originalpos = _vim.transform.position;
-				_vim.transform.position = originalpos + offset;
-				UnityEngine.Debug.Log ("name:   ++===" + _vim.gameObject.name);
+				_vim.transform.position += offset;
+				Debug.Log ("name:   ++===" + _vim.gameObject.name);
 				_vim.ResetDistancePosition ();
 				// A camera with a parent moves with it, so only an unparented camera is shifted.
 				if (MainCamera.transform.parent == null) {
-					originalpos = MainCamera.transform.position;
-					MainCamera.transform.position = originalpos + offset;
+					MainCamera.transform.position += offset;
 				}
 				
 				CTSVehicle ctsv = _vim as CTSVehicle;
 				if (ctsv != null) {
 					Trailer t = ctsv.Trailer;
 					if (t != null) {
-						originalpos = t.Transf.position;
-						t.Transf.position = originalpos + offset;
+						t.Transf.position += offset;
 					}
 				}
 			}
@@ -1754,21 +1705,18 @@ public class CTSGameManager : CarGameManager
 			if (ts != null) 
 				ts.Clear ();
 			
-			Vector3 originalpos = _vim.transform.position;
-			_vim.transform.position = originalpos + offset;
-			UnityEngine.Debug.Log ("name:   ++===" + _vim.gameObject.name);
+			_vim.transform.position += offset;
+			Debug.Log ("name:   ++===" + _vim.gameObject.name);
 			_vim.ResetDistancePosition ();
 			if (MainCamera.transform.parent == null) {
-				originalpos = MainCamera.transform.position;
-				MainCamera.transform.position = originalpos + offset;
+				MainCamera.transform.position += offset;
 			}
 			
 			CTSVehicle ctsv = _vim as CTSVehicle;
 			if (ctsv != null) {
 				Trailer t = ctsv.Trailer;
 				if (t != null) {
-					originalpos = t.Transf.position;
-					t.Transf.position = originalpos + offset;
+					t.Transf.position += offset;
 				}
 			}
 		}
