@@ -298,7 +298,7 @@ public static class Scenes
 		gm.Notification = Obj("Notifications", ui, 0, 0, 0).AddComponent<SSNotification>();
 		gm.Notification.Label = Label("Notification", gm.Notification.gameObject, "");
 		Obj("StartPosition", null, 0, 1, 0).tag = "StartPosition";
-		Obj("Sheet_913", null, 0, 0, 0).AddComponent<Sheet_913_manager>();
+		Obj("Destinations", null, 0, 0, 0).AddComponent<DestinationManager>();
 		TrafficSystem traffic = Obj("TrafficSystem", null, 0, 0, 0).AddComponent<TrafficSystem>();
 		Obj("Car1", traffic.gameObject, 10, 0, 10);
 		Obj("Car2", traffic.gameObject, -10, 0, 30);
@@ -490,7 +490,7 @@ public static class Scenes
 				if (cell is IWCargoCell)
 				{
 					int i = key == "2_0" ? 1 : key == "0_2" ? 2 : 3;
-					asset = CargoCenter("CargoCenter" + key, g, 25, i == 3 ? crate : trailer, Sheet_913_manager.gameDes3[i], i == 3, 3);
+					asset = CargoCenter("CargoCenter" + key, g, 25, i == 3 ? crate : trailer, DestinationManager.Names[i], i == 3, 3);
 				}
 				else if (cell is IWFuelStationCell)
 				{

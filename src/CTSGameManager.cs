@@ -85,7 +85,7 @@ public class CTSGameManager : CarGameManager
 				string name = cargoNames [UnityEngine.Random.Range (0, cargoNames.Length)];
 				// The index is always drawn over adBonus.Length, so adBonus and caseBonus must
 				// keep the same length (three each).
-				int awd = LocalPlayer.Instance ().CargoLight_bool == false
+				int awd = LocalPlayer.Instance ().CargoLight == false
             ? adBonus [UnityEngine.Random.Range (0, adBonus.Length)]
             : caseBonus [UnityEngine.Random.Range (0, adBonus.Length)];
             
@@ -613,16 +613,16 @@ public class CTSGameManager : CarGameManager
 		// parses back.
 		if (cell.IsExit (IWDirection.IWEast) && cell.IsEastEntry(trafficWaypoint)) {
 			_activeCellEntry = IWDirection.IWEast;
-			_local.Spawn = cellKey + " " + (IWDirection.IWEast).ToString ();
+			_local.Spawn = cellKey + " " + IWDirection.IWEast.ToString ();
 		} else if (cell.IsExit (IWDirection.IWWest) && cell.IsWestEntry(trafficWaypoint)) {
 			_activeCellEntry = IWDirection.IWWest;
-			_local.Spawn = cellKey + " " + (IWDirection.IWWest).ToString ();
+			_local.Spawn = cellKey + " " + IWDirection.IWWest.ToString ();
 		} else if (cell.IsExit (IWDirection.IWNorth) && cell.IsNorthEntry(trafficWaypoint)) {
 			_activeCellEntry = IWDirection.IWNorth;
-			_local.Spawn = cellKey + " " + (IWDirection.IWNorth).ToString ();
+			_local.Spawn = cellKey + " " + IWDirection.IWNorth.ToString ();
 		} else if (cell.IsExit (IWDirection.IWSouth) && cell.IsSouthEntry(trafficWaypoint)) {
 			_activeCellEntry = IWDirection.IWSouth;
-			_local.Spawn = cellKey + " " + (IWDirection.IWSouth).ToString ();
+			_local.Spawn = cellKey + " " + IWDirection.IWSouth.ToString ();
 		}
 		if (_iw.Cells [cell.GetKey ()].sublevel != null) {		
 			cellKey += " - " + _iw.Cells[cell.GetKey ()].sublevel.Name;
@@ -794,10 +794,10 @@ public class CTSGameManager : CarGameManager
 		List<JobDestination> allDest = new List<JobDestination> ();
 		List<JobDestination> chosenDest = new List<JobDestination> ();
 
-		int size = Sheet_913_manager.gameDes3.Length;
+		int size = DestinationManager.Names.Length;
 
-		List<Vector2> cells = Sheet_913_manager._instance.gameDes;
-		string[] names = Sheet_913_manager.gameDes3;
+		List<Vector2> cells = DestinationManager.Instance.Cells;
+		string[] names = DestinationManager.Names;
 
 		int maxdistance = 0;
 		Dictionary<int, int> candidates = new Dictionary<int, int> ();
@@ -822,9 +822,9 @@ public class CTSGameManager : CarGameManager
 
 					allDest.Add (new JobDestination (i, distance, distance, names[i]));
 					// Only reachable destinations more than zero cells away that the player has
-					// not already delivered to become candidates. Used_destion_i is filled when
+					// not already delivered to become candidates. UsedDestinations is filled when
 					// cargo is dropped at a matching company.
-					if (distance > 0 && !LocalPlayer.Instance ().Used_destion_i.Contains (i)) {
+					if (distance > 0 && !LocalPlayer.Instance ().UsedDestinations.Contains (i)) {
 						candidates.Add (i, distance);
 						distances.Add (distance);
 						Debug.Log ("+++: " + i);
@@ -1228,7 +1228,7 @@ public class CTSGameManager : CarGameManager
 									// The delivered destination is found by company name, and its
 									// index is recorded so OnJobDest stops offering it.
 									if(jdList[i].Name == _job.DestinationCompany) {
-									LocalPlayer.Instance ().Used_destion_i.Add(jdList[i].Idx);
+									LocalPlayer.Instance ().UsedDestinations.Add(jdList[i].Idx);
 									break;
 								}
 							}
@@ -1261,7 +1261,7 @@ public class CTSGameManager : CarGameManager
 					{
 						Job j = cargo.Job;
 						IWCargoCenter cc = cargo.CargoCenter;
-						Sheet_913_manager._instance.cen = cc;
+						DestinationManager.Instance.CargoCenter = cc;
 						if (cc != null)
 						{
 							// In map-cell mode the player first picks a destination and the cargo
@@ -1660,9 +1660,9 @@ public class CTSGameManager : CarGameManager
 
 	}
 
-	private int simpleDes(int x, int y, int x_, int y_) {
+	private int SimpleDistance(int x, int y, int toX, int toY) {
 		// Manhattan distance in cells. For (1,2) to (4,0) this gives 3 + 2 = 5.
-		return Mathf.Abs(x - x_) + Mathf.Abs(y - y_); 
+		return Mathf.Abs(x - toX) + Mathf.Abs(y - toY); 
 	}
 
 	public void UpdateWorldOrigin()

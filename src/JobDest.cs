@@ -23,7 +23,7 @@ public class JobDest : GameDialog
 			UIEventListener.Get(item).onClick = delegate(GameObject go)
 			{
 				gameObject.SetActive(false);
-				Vector2 cell = Sheet_913_manager._instance.gameDes[jd.Idx];
+				Vector2 cell = DestinationManager.Instance.Cells[jd.Idx];
 				job.Destination = (int)cell.x + "_" + (int)cell.y;
 				job.DestinationCompany = jd.Name;
 				CTSGameManager.instance.OnTakeJobDestination(job, jd, cargoCenter, cargo);

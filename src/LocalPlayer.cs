@@ -20,7 +20,7 @@ public class LocalPlayer
 	public int AdValue;
 	public int AdConf;
 	public int FuelPrice;
-	public bool CargoLight_bool;
+	public bool CargoLight;
 	public int Distance_Use;
 	public float Fuel_Use;
 	// Not saved: they hold for this run only.
@@ -54,7 +54,7 @@ public class LocalPlayer
 		AdValue = PlayerPrefs.GetInt("AdValue", 100);
 		AdConf = PlayerPrefs.GetInt("AdConf", 0);
 		FuelPrice = PlayerPrefs.GetInt("FuelPrice", 2);
-		CargoLight_bool = PlayerPrefs.GetInt("CargoLight", 0) == 1;
+		CargoLight = PlayerPrefs.GetInt("CargoLight", 0) == 1;
 		Distance_Use = PlayerPrefs.GetInt("Distance_Use", 0);
 		Fuel_Use = PlayerPrefs.GetFloat("Fuel_Use", 0f);
 		ActiveProfile.ID = PlayerPrefs.GetInt("ProfileID", 0);
@@ -86,7 +86,7 @@ public class LocalPlayer
 		PlayerPrefs.SetInt("AdValue", AdValue);
 		PlayerPrefs.SetInt("AdConf", AdConf);
 		PlayerPrefs.SetInt("FuelPrice", FuelPrice);
-		PlayerPrefs.SetInt("CargoLight", CargoLight_bool ? 1 : 0);
+		PlayerPrefs.SetInt("CargoLight", CargoLight ? 1 : 0);
 		PlayerPrefs.SetInt("Distance_Use", Distance_Use);
 		PlayerPrefs.SetFloat("Fuel_Use", Fuel_Use);
 		PlayerPrefs.SetInt("ProfileID", ActiveProfile.ID);
@@ -136,7 +136,7 @@ public class LocalPlayer
 		_items.Remove(id);
 	}
 
-	public List<int> Used_destion_i
+	public List<int> UsedDestinations
 	{
 		get { return _used; }
 		set { _used = value; }

@@ -160,7 +160,7 @@ public class MenuTests
 		p.Spawn = "1_2 IWWest";
 		p.Fuel_Use = 2.5f;
 		p.AddItem(9);
-		p.Used_destion_i.Add(2);
+		p.UsedDestinations.Add(2);
 		p.ActiveProfile.AddStats().Distance = 1234;
 		VehicleProperties v = Object.FindObjectOfType<GameData>().GetVehicle(1);
 		v.ActiveWheel = 2;
@@ -175,7 +175,7 @@ public class MenuTests
 		Assert.Equal("1_2 IWWest", q.Spawn);
 		Assert.Equal(2.5f, q.Fuel_Use);
 		Assert.True(q.IsItem(9));
-		Assert.Equal(new[] { 2 }, q.Used_destion_i);
+		Assert.Equal(new[] { 2 }, q.UsedDestinations);
 		Assert.Equal(1234, q.ActiveProfile.Stats[0].Distance);
 		Assert.False(q.RealGameplay);
 		v = Object.FindObjectOfType<GameData>().GetVehicle(1);

@@ -33,7 +33,7 @@ public class WorldTests
 		Deliver(0, 2);
 		Assert.True(Active("DetachIcon"));
 		Run("click TrailerBtn", "frames 60");
-		Assert.Contains(1, LocalPlayer.Instance().Used_destion_i);
+		Assert.Contains(1, LocalPlayer.Instance().UsedDestinations);
 		Assert.False(Find("CargoCenter2_0").GetComponent<Collider>().enabled);
 		int funds = LocalPlayer.Instance().Funds, money = int.Parse(Text("RewardMoney").Substring(1));
 		Run("click RewardBonus", "click RewardOk");
@@ -61,7 +61,7 @@ public class WorldTests
 	public void DestinationsListOnlyReachableUnusedOnes()
 	{
 		Load("world");
-		LocalPlayer.Instance().Used_destion_i = new List<int> { 3 };
+		LocalPlayer.Instance().UsedDestinations = new List<int> { 3 };
 		Run("move Truck 0 1 60", "frames 2", "move Truck 0 1 160", "frames 2", "enter Trailer(Clone)", "click TrailerBtn");
 		Assert.Equal("Linz: Danube Freight - 24 km", Find("Dest0").GetComponentInChildren<UILabel>().text);
 		Assert.Null(Find("Dest1"));
