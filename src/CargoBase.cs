@@ -44,7 +44,7 @@ public class CargoBase : MonoBehaviour
        if (other.GetComponentInParent<IWPlayer>() != null)
         {
 		 PlayerCar = other.gameObject;
-			MonoBehaviour.print("this._count"+_count + "=============="+ PlayerPrefs.GetInt("Count") );
+			print("this._count"+_count + "=============="+ PlayerPrefs.GetInt("Count") );
 			// _count tracks overlapping player colliders. With a map, only the first one triggers,
 			// and only when a job exists and the FreeCount pref is 0.
 			if( _count == 0 && _job != null&&PlayerPrefs.GetInt("FreeCount") == 0){  

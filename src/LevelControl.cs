@@ -29,10 +29,10 @@ public class LevelControl : MonoBehaviour
 		for(int i=0; i<30; i++)
 		{
 			level = i + 1;
-			GameObject gameObject = Level[i];
+			GameObject item = Level[i];
 			// Renames the item "Item" plus its label text; OnButtonClick strips those four
 			// characters to get the number back.
-			gameObject.name = "Item" + gameObject.transform.Find("LevelNum").GetComponent<UILabel>().text;
+			item.name = "Item" + item.transform.Find("LevelNum").GetComponent<UILabel>().text;
 			bool isLock=false;
 			int completeLvNum = GetCompleteLv();
 			// Level n unlocks once n-1 levels are complete, e.g. 2 complete unlocks levels 1 to 3.
@@ -45,8 +45,8 @@ public class LevelControl : MonoBehaviour
 				isLock = true;
 			}
 			
-			gameObject.GetComponent<LockItem>().SetLockItemInfo(isLock);
-			UIEventListener.Get(gameObject).onClick = OnButtonClick;
+			item.GetComponent<LockItem>().SetLockItemInfo(isLock);
+			UIEventListener.Get(item).onClick = OnButtonClick;
 		}
 		
 		levelMenu.SetActive(false);
@@ -66,10 +66,10 @@ public class LevelControl : MonoBehaviour
 	
 	}
 	
-	public void OnButtonClick(GameObject _obj)
+	public void OnButtonClick(GameObject obj)
 	{
 		// Skips the "Item" prefix; int.Parse throws if the label was not a plain number.
-		string selStr = _obj.name.Substring(4);
+		string selStr = obj.name.Substring(4);
 		
 		int selLv = int.Parse(selStr);
 		// Stored zero-based, so the "Item5" button saves 4.
@@ -79,14 +79,13 @@ public class LevelControl : MonoBehaviour
 		welcomesheet_.StartPlayGame2();
 	}
 	
-	void SetSelectedLv(int _lv)
+	void SetSelectedLv(int lv)
 	{
-		PlayerPrefs.SetInt(TAG_SELECT_LV,_lv);
+		PlayerPrefs.SetInt(TAG_SELECT_LV,lv);
 	}
 	public static int GetSelectedLv()
 	{
-		int selLv = PlayerPrefs.GetInt(TAG_SELECT_LV,0);
-		return selLv;
+		return PlayerPrefs.GetInt(TAG_SELECT_LV,0);
 	}
 	/// <summary>
 	/// Completion only ever rises: "Old_COMPLETE_LV" keeps the best so far, so replaying an earlier
@@ -108,7 +107,6 @@ public class LevelControl : MonoBehaviour
 	}
 	int GetCompleteLv()
 	{
-		int completeLv = PlayerPrefs.GetInt(TAG_COMPLETE_LV,0);
-		return completeLv;
+		return PlayerPrefs.GetInt(TAG_COMPLETE_LV,0);
 	}
 }

@@ -30,7 +30,7 @@ public class LevelMove : MonoBehaviour
 		if(curPos.x<-453)
 		{
 		    // Moving right by 1130 shows the previous page.
-		    scrollView.transform.localPosition = new Vector3 (scrollView.transform.localPosition.x+1130,scrollView.transform.localPosition.y,scrollView.transform.localPosition.z);
+		    scrollView.transform.localPosition = new Vector3 (curPos.x+1130,curPos.y,curPos.z);
 		}
 	}
 	public void OnRightButtonClick()
@@ -40,7 +40,7 @@ public class LevelMove : MonoBehaviour
 		if(curPos.x>-2713)
 		{
 		// Moving left by 1130 shows the next page.
-		scrollView.transform.localPosition = new Vector3 (scrollView.transform.localPosition.x-1130,scrollView.transform.localPosition.y,scrollView.transform.localPosition.z);
+		scrollView.transform.localPosition = new Vector3 (curPos.x-1130,curPos.y,curPos.z);
 		}
 	}
 	

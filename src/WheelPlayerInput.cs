@@ -49,18 +49,15 @@ public class WheelPlayerInput : PlayerInput
 	{
 		UIWidget rect = _wheelWidget;
 		RaycastHit hit = UICamera.lastHit;
-		Vector3 worldPos = hit.point;
-		Vector3 center = rect.worldCenter;
-		Vector3 compPoint = worldPos - center;
+		Vector3 compPoint = hit.point - rect.worldCenter;
 		// Touches within 0.1 units of the wheel centre are ignored because the angle there is
 		// unstable.
 		if (compPoint.sqrMagnitude > 0.01F)
 		{
 			// Vector3.Angle is unsigned (0 to 180), so the side of the centre decides the sign of
 			// the change.
-			float angle = Vector3.Angle(Vector3.up, hit.point - rect.worldCenter);
-			Vector3 pos = hit.point;
-			if (pos.x > rect.worldCenter.x)
+			float angle = Vector3.Angle(Vector3.up, compPoint);
+			if (hit.point.x > rect.worldCenter.x)
 			{
 				_wheelAngle -= angle - _prevWheelAngle;
 			}
@@ -91,14 +88,12 @@ public class WheelPlayerInput : PlayerInput
 		{
 			UIWidget rect = _wheelWidget;
 			RaycastHit hit = UICamera.lastHit;
-			Vector3 worldPos = hit.point;
-			Vector3 center = rect.worldCenter;
-			Vector3 compPoint = worldPos - center;
+			Vector3 compPoint = hit.point - rect.worldCenter;
 			if (compPoint.sqrMagnitude > 0.01F)
 			{
 				// Seeds the reference angle so the first drag doesn't jump by the whole angle from
 				// zero.
-				_prevWheelAngle = Vector3.Angle(Vector3.up, hit.point - rect.worldCenter);
+				_prevWheelAngle = Vector3.Angle(Vector3.up, compPoint);
 			}
 		}
 	}

@@ -46,9 +46,9 @@ public class WheelsSheet : CTSMenuSheet
 		CoC.onFinished += OnCenterFinished;
 	}
 	
-	private void BuyItemCallback(int dictInt)
+	private void BuyItemCallback(int id)
 	{
-		WheelProperties w = _vehicle.GetWheel(dictInt);
+		WheelProperties w = _vehicle.GetWheel(id);
 		w.Owned = true;
 		// Funds are deducted and saved only when the bought wheel is still the selected one.
 		if (_current == w)
@@ -96,12 +96,9 @@ public class WheelsSheet : CTSMenuSheet
 		// Stays disabled until UpdateBuySellInfo enables it again from the new state.
 		BuySellBtn.isEnabled = false;
 		
-		Dictionary<string, object> save = new Dictionary<string, object>();
-		save.Add("itemid",(object)_current.ID);
-		save.Add("id",(object)_local.ActiveProfile.ID);
 		BuyItemCallback(_current.ID);
 	}
-	protected GameObject   UIitem;
+	protected GameObject   _pressedItem;
 	private void OnCenterFinished()
 	{
 		GameObject obj = CoC.centeredObject;
@@ -122,29 +119,25 @@ public class WheelsSheet : CTSMenuSheet
 		}
 	}
 	/// <summary>
-	/// Relies on UIitem from the raycast in Update on mouse down, which happens before the click
-	/// fires on release.
+	/// Relies on _pressedItem from the raycast in Update on mouse down, which happens before the
+	/// click fires on release.
 	/// </summary>
-	public void OnCenterFinished_s()
+	public void OnItemClicked()
 	{
-		
-		if (UIitem != null)
+		GameObject obj = _pressedItem;
+		if (obj != null)
 		{
-			GameObject obj = UIitem;
-			if (obj != null)
+			Tag tag = obj.GetComponent<Tag>();
+			if (tag != null)
 			{
-				Tag tag = obj.GetComponent<Tag>();
-				if (tag != null)
+				for (int i = 0; i < Grid.transform.childCount; i++)
 				{
-					for (int i = 0; i < Grid.transform.childCount; i++)
-					{
-						Grid.transform.GetChild(i).GetComponentInChildren<UILabel>().color = DefaultColor;
-					}
-					obj.GetComponentInChildren<UILabel>().color = CenteredColor;
-					WheelProperties w = (tag.ObjectValue as WheelProperties);
-					UpdateBuySellInfo(w);
-					_current = w;
+					Grid.transform.GetChild(i).GetComponentInChildren<UILabel>().color = DefaultColor;
 				}
+				obj.GetComponentInChildren<UILabel>().color = CenteredColor;
+				WheelProperties w = (tag.ObjectValue as WheelProperties);
+				UpdateBuySellInfo(w);
+				_current = w;
 			}
 		}
 	}
@@ -172,26 +165,25 @@ public class WheelsSheet : CTSMenuSheet
 		foreach (WheelProperties prop in sortedList)
 		{
 			GameObject item = Instantiate(MenuItemPrefab) as GameObject;
-			item.transform.GetComponent<UIButton>().onClick.Add(new EventDelegate(OnCenterFinished_s));
+			item.transform.GetComponent<UIButton>().onClick.Add(new EventDelegate(OnItemClicked));
 			item.transform.SetParent(Grid.transform);
 			item.transform.localScale = Vector3.one;
 			
-			GameObject go = item;
 			item.transform.GetChild(0).GetComponent<UILabel>().text = prop.Name;
-			go.GetComponent<Tag>().ObjectValue = prop;
+			item.GetComponent<Tag>().ObjectValue = prop;
 			
 			if (_current.ID == prop.ID)
 			{
-				_initialCenterOn = go.transform;
+				_initialCenterOn = item.transform;
 			}
 		}
 		// Layout is deferred to the next Update so the new items are measured first.
 		_init = true;
 	}
 	
-	private void SellItemCallback(int dictInt)
+	private void SellItemCallback(int id)
 	{
-		WheelProperties w = _vehicle.GetWheel(dictInt);
+		WheelProperties w = _vehicle.GetWheel(id);
 		w.Owned = false;
 		if (_current == w)
 		{
@@ -223,7 +215,7 @@ public class WheelsSheet : CTSMenuSheet
 			RaycastHit hit ;
 			if(Physics.Raycast(ray, out hit)){
 				
-				UIitem = hit.collider.gameObject;
+				_pressedItem = hit.collider.gameObject;
 				
 			}
 			
